@@ -121,8 +121,8 @@ public static class Example {
                     s.value = N(w[2]);
                     Host.Frame();
                     return "";
-                case "toque": Play(new[] { P(w[1], w[2]) }, 1); return "";
-                case "toque2": Play(new[] { P(w[1], w[2]) }, 2); return "";
+                case "toque":
+                case "toque2": Play(new[] { P(w[1], w[2]) }, w[0] == "toque2" ? 2 : 1); return "";
                 case "arrasta":
                     Vector2 a = P(w[1], w[2]), b = P(w[3], w[4]);
                     float step = w.Length > 5 ? N(w[5]) : 7, length = Vector2.Distance(a, b);
@@ -203,7 +203,8 @@ public static class Example {
 
     static string Describe(Component c) => c switch {
         Tilemap m => " cells:" + string.Concat(Host.Cells(m).OrderBy(e => e.Key.x).ThenBy(e => e.Key.y).Select(e => $" {e.Key.x},{e.Key.y}={e.Value.name}")),
-        Animator a => " " + (c.gameObject.tag == "FlipMenus" ? "flip" : "slide") + "=" + a.GetBool(c.gameObject.tag == "FlipMenus" ? "flip" : "slide"),
+        Animator a when c.gameObject.tag == "FlipMenus" => " flip=" + a.GetBool("flip"),
+        Animator a => " slide=" + a.GetBool("slide"),
         Camera cam => cam.orthographic ? $" size={cam.orthographicSize:0.##}" : $" fov={cam.fieldOfView:0.##}",
         SpriteRenderer r => $" sprite={r.sprite?.name} flipX={r.flipX}",
         TextMesh m => $" text=\"{m.text}\"",
