@@ -30,9 +30,9 @@ public class AcoesdoPainel : MonoBehaviour {
 
     void Start () {
 		itemsprite =  transform.Find("ItemDraw").gameObject;
-		// This is the GameObject name of the sprite, which Btn_Cancel compares against the vehicle
-		// names.
-		tipoItem = itemsprite.GetComponent<SpriteRenderer> ().name;	
+		// The sprite's name, which Btn_Cancel compares against the vehicle names; a text item has
+		// no sprite.
+		tipoItem = itemsprite.GetComponent<SpriteRenderer> ().sprite?.name;	
         // Base scale is taken once, so the slider scales relative to the prefab size. For example,
         // slider 2 on a base of 0.5 gives 1.
         localscalex = itemsprite.transform.localScale.x;

@@ -113,9 +113,12 @@ public class CroquiTests : SceneTest {
             "clique FlipX", "arrasta 640 360 740 360", "clique Btn_OK");
         Assert.StartsWith(Item + "/ItemDraw (1.00, 0.00, 0.00) rotation=90 scale=(2.00, 2.00, 1.00) sprite=bike flipX=True", Line(shown, Item + "/ItemDraw"));
         Assert.Null(Line(shown, Item + "/Display"));
-        shown = Run("arrasta 740 360 840 360", "clique QualItem motolat", "clique Btn_Cancel");
+        Run("arrasta 740 360 840 360", "clique QualItem motolat");
+        Camera.main.GetComponent<moveitem>().contadordeV = 1;
+        shown = Run("clique Btn_Cancel");
         Assert.StartsWith(Item + "/ItemDraw (1.00, 0.00, 0.00)", Line(shown, Item + "/ItemDraw"));
         Assert.DoesNotContain("motolat flipX", shown);
+        Assert.Equal(0, Camera.main.GetComponent<moveitem>().contadordeV);
     }
 
     [Fact]
