@@ -201,8 +201,14 @@ public static class Example {
         return text.ToString();
     }
 
+    // A cell's anchor where it is not the cell's centre.
+    static string Anchor(Tilemap map, Vector3Int cell) {
+        Vector3 a = Host.Anchor(map, cell);
+        return a == new Vector3(0.5f, 0.5f, 0) ? "" : $"@{a.x:0.##},{a.y:0.##}";
+    }
+
     static string Describe(Component c) => c switch {
-        Tilemap m => " cells:" + string.Concat(Host.Cells(m).OrderBy(e => e.Key.x).ThenBy(e => e.Key.y).Select(e => $" {e.Key.x},{e.Key.y}={e.Value.name}")),
+        Tilemap m => " cells:" + string.Concat(Host.Cells(m).OrderBy(e => e.Key.x).ThenBy(e => e.Key.y).Select(e => $" {e.Key.x},{e.Key.y}={e.Value.name}" + Anchor(m, e.Key))),
         Animator a when c.gameObject.tag == "FlipMenus" => " flip=" + a.GetBool("flip"),
         Animator a => " slide=" + a.GetBool("slide"),
         Camera cam => cam.orthographic ? $" size={cam.orthographicSize:0.##}" : $" fov={cam.fieldOfView:0.##}",

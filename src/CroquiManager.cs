@@ -124,10 +124,11 @@ public class CroquiManager : MonoBehaviour {
                     if (!tmapH.HasTile(tPosh) && !tmapV.HasTile(tPosv) && !tmapCruz.HasTile(tPosc) && Okveldesenho) {
                         if (tipotile == 1 || tipotile == 2 || tipotile == 3) {
                             if (IsHoriz) {
-                                // The anchor y grows with lane count: 1 lane gives 0.5, 2 gives
-                                // 1.0, 3 gives 1.5. This shifts the tile to span its extra cells.
-                                tmapH.tileAnchor = new Vector3(0.5f, 0.5f * tipotile, 0);
+                                // This cell's tile is lifted half a cell a lane beyond the first
+                                // (anchor y 0.5, 1.0, 1.5) to span its extra cells. The map's
+                                // tileAnchor would move every road drawn before.
                                 tmapH.SetTile(tPosh, tile);
+                                tmapH.SetTransformMatrix(tPosh, Matrix4x4.Translate(new Vector3(0, 0.5f * (tipotile - 1), 0)));
 
                                 if (tipotile != 1) {
                                     // Extra lanes reserve the cells above with blank tiles. Two
@@ -140,8 +141,8 @@ public class CroquiManager : MonoBehaviour {
 
 
                             } else {
-                                tmapV.tileAnchor = new Vector3(0.5f, 0.5f * tipotile, 0);
                                 tmapV.SetTile(tPosv, tile);
+                                tmapV.SetTransformMatrix(tPosv, Matrix4x4.Translate(new Vector3(0, 0.5f * (tipotile - 1), 0)));
                                 if (tipotile != 1) {
                                     tmapV.SetTile(new Vector3Int(tPosv.x, tPosv.y + tipotile - 1, 0), tilebranco);
                                 }

@@ -71,7 +71,7 @@ public class CroquiTests : SceneTest {
     [Fact]
     public void ExtraLanesReserveTheCellsAbove() {
         string shown = Run("clique QualItem pista2", "arrasta 650 380 700 380", "clique QualItem pista3", "arrasta 650 100 700 100");
-        Assert.Equal("0,-5=pista3 0,-4=branco 0,-3=branco 0,0=pista2 0,1=branco", Cells(shown, "tmapH"));
+        Assert.Equal("0,-5=pista3@0.5,1.5 0,-4=branco 0,-3=branco 0,0=pista2@0.5,1 0,1=branco", Cells(shown, "tmapH"));
     }
 
     [Fact]

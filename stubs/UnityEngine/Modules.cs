@@ -35,15 +35,17 @@ namespace UnityEngine.UI {
 namespace UnityEngine.Tilemaps {
     public class Tile : Object { }
 
-    // Cells of size 1 on a grid at the origin.
+    // Cells of size 1 on a grid at the origin; setting a cell's tile resets its transform.
     public class Tilemap : Behaviour {
         internal Dictionary<Vector3Int, Tile> tiles = new Dictionary<Vector3Int, Tile>();
+        internal Dictionary<Vector3Int, Matrix4x4> matrices = new Dictionary<Vector3Int, Matrix4x4>();
         public Vector3 tileAnchor = new Vector3(0.5f, 0.5f, 0);
 
         public Vector3Int WorldToCell(Vector3 p) => new Vector3Int((int)MathF.Floor(p.x), (int)MathF.Floor(p.y), 0);
         public bool HasTile(Vector3Int cell) => tiles.ContainsKey(cell);
-        public void SetTile(Vector3Int cell, Tile tile) { tiles[cell] = tile; }
-        public void ClearAllTiles() { tiles.Clear(); }
+        public void SetTile(Vector3Int cell, Tile tile) { tiles[cell] = tile; matrices.Remove(cell); }
+        public void SetTransformMatrix(Vector3Int cell, Matrix4x4 matrix) { matrices[cell] = matrix; }
+        public void ClearAllTiles() { tiles.Clear(); matrices.Clear(); }
     }
 }
 

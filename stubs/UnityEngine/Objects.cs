@@ -177,5 +177,8 @@ namespace UnityEngine {
         }
 
         public static IEnumerable<KeyValuePair<Vector3Int, Tilemaps.Tile>> Cells(Tilemaps.Tilemap map) => map.tiles;
+        // Where the cell's tile is placed: the map's anchor moved by the cell's transform.
+        public static Vector3 Anchor(Tilemaps.Tilemap map, Vector3Int cell) =>
+            map.tileAnchor + (map.matrices.TryGetValue(cell, out Matrix4x4 m) ? m.translation : default);
     }
 }

@@ -23,6 +23,12 @@ namespace UnityEngine {
         public static Color blue => new Color(0, 0, 1, 1);
     }
 
+    // Only the translation that src/ builds: a tilemap adds it to its cell's anchor.
+    public struct Matrix4x4 {
+        internal Vector3 translation;
+        public static Matrix4x4 Translate(Vector3 v) => new Matrix4x4 { translation = v };
+    }
+
     public static class Mathf {
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
     }
