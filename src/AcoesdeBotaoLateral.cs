@@ -42,7 +42,7 @@ public class AcoesdeBotaoLateral : MonoBehaviour {
 
 		// Toggles this panel and closes the other three, so at most one flip panel is open.
 		// CroquiManager reads these same "flip" flags to pause drawing.
-		flip = !flip;
+		flip = !menu [1].GetComponent<Animator> ().GetBool ("flip");
 		menu [1].GetComponent<Animator> ().SetBool ("flip", flip);
 
 		flip2 = false;
@@ -55,7 +55,7 @@ public class AcoesdeBotaoLateral : MonoBehaviour {
 
 	public void AbrirPainelPistas () {
 
-		flip2 = !flip2;
+		flip2 = !menu [0].GetComponent<Animator> ().GetBool ("flip");
 		menu [0].GetComponent<Animator> ().SetBool ("flip", flip2);
 
 		flip = false;
@@ -67,7 +67,7 @@ public class AcoesdeBotaoLateral : MonoBehaviour {
 	}	
 
 	public void AbrirPainelCruz () {
-		flip3 = !flip3;
+		flip3 = !menu [2].GetComponent<Animator> ().GetBool ("flip");
 		menu [2].GetComponent<Animator> ().SetBool ("flip", flip3);
 
 		flip = false;
@@ -79,7 +79,7 @@ public class AcoesdeBotaoLateral : MonoBehaviour {
 	}	
 
 	public void AbrirPainelVeiculos () {
-		flip4 = !flip4;
+		flip4 = !menu [3].GetComponent<Animator> ().GetBool ("flip");
 		menu [3].GetComponent<Animator> ().SetBool ("flip", flip4);
 
 
@@ -125,7 +125,8 @@ public class AcoesdeBotaoLateral : MonoBehaviour {
 
 	public void SalvarCroqui () {
 		// SALVA CAPTURA DE SCREEN VIA API NATIVA
-		string hora = System.DateTime.Now.ToShortTimeString ();
+		// Without the colon, which file names on desktop systems may not hold.
+		string hora = System.DateTime.Now.ToShortTimeString ().Replace (":", "-");
 		// The name comes from the short local time, so two saves within the same minute get the
 		// same file name.
 		string nomearquivo = "Croqui_" + hora + ".png";

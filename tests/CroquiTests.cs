@@ -146,9 +146,9 @@ public class CroquiTests : SceneTest {
 
     [Fact]
     public void SaveWritesTheSketchNamedByTime() {
-        string before = "Croqui_" + DateTime.Now.ToShortTimeString() + ".png";
+        string before = "Croqui_" + DateTime.Now.ToShortTimeString().Replace(":", "-") + ".png";
         Run("clique SalvarCroqui");
-        string file = File.Exists(before) ? before : "Croqui_" + DateTime.Now.ToShortTimeString() + ".png";
+        string file = File.Exists(before) ? before : "Croqui_" + DateTime.Now.ToShortTimeString().Replace(":", "-") + ".png";
         Assert.True(File.Exists(file));
         File.Delete(file);
     }
