@@ -29,6 +29,8 @@ public class moveitem : MonoBehaviour {
 	
 	void Update () {
 		touches = Input.touches;
+		// -1 marks that there is no previous sample: the first ten-finger frame only records it.
+		if (Input.touchCount != 10) position2x = position2y = -1;
 		if (Input.touchCount == 10)
         {
 			if (position2x == -1 && position2y == -1)
