@@ -146,9 +146,10 @@ public class CroquiTests : SceneTest {
 
     [Fact]
     public void SaveWritesTheSketchNamedByTime() {
-        string before = "Croqui_" + DateTime.Now.ToShortTimeString().Replace(":", "-") + ".png";
+        static string Named() => "Croqui_" + DateTime.Now.ToShortTimeString().Replace(":", "-") + ".png";
+        string before = Named();
         Run("clique SalvarCroqui");
-        string file = File.Exists(before) ? before : "Croqui_" + DateTime.Now.ToShortTimeString().Replace(":", "-") + ".png";
+        string file = File.Exists(before) ? before : Named();
         Assert.True(File.Exists(file));
         File.Delete(file);
     }
