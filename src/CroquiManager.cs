@@ -173,7 +173,7 @@ public class CroquiManager : MonoBehaviour {
 		float deltatempox = touch.deltaPosition.x;
 		float deltatempoy = touch.deltaPosition.y;
 
-		bool isvert = true;
+		bool ishoriz = true;
 		Okveldesenho = true;
 
 		// Takes absolute values of the per-frame delta.
@@ -184,7 +184,7 @@ public class CroquiManager : MonoBehaviour {
 
 		// IsHoriz ends true when horizontal movement is at least as large as vertical movement.
 		if (deltatempox < deltatempoy) {
-			isvert = false;
+			ishoriz = false;
 		}
 
 		// The delta is normalized to FOV 60. Moves under 5 or over 9 units per frame draw nothing.
@@ -194,7 +194,7 @@ public class CroquiManager : MonoBehaviour {
 
         if ((deltatempox / (Camera.main.fieldOfView / 60) > 9)  || (deltatempoy / (Camera.main.fieldOfView / 60) > 9))
             Okveldesenho = false;
-        IsHoriz = isvert;
+        IsHoriz = ishoriz;
 	}
 
 
@@ -258,9 +258,9 @@ public class CroquiManager : MonoBehaviour {
                     itemnogrid.transform.Find("ItemDraw").gameObject.GetComponent<CapsuleCollider>().radius = 0.1f;
 
                     itemnogrid.transform.Find("ItemDraw").gameObject.AddComponent<CapsuleCollider>();
-                    CapsuleCollider[] teste= itemnogrid.transform.Find("ItemDraw").gameObject.GetComponents<CapsuleCollider>();
-                    teste[1].radius = 0.1f;
-                    teste[1].direction = 0;
+                    CapsuleCollider[] capsulas = itemnogrid.transform.Find("ItemDraw").gameObject.GetComponents<CapsuleCollider>();
+                    capsulas[1].radius = 0.1f;
+                    capsulas[1].direction = 0;
                    
 
                 }
