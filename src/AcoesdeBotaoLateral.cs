@@ -140,7 +140,7 @@ public class AcoesdeBotaoLateral : MonoBehaviour {
 
 	}
 
-	IEnumerator Espera2sec () {
+	IEnumerator Espera3sec () {
 
 
 		yield return new WaitForSeconds (3f);
