@@ -39,7 +39,7 @@ namespace UnityEngine.Tilemaps {
     public class Tilemap : Behaviour {
         internal Dictionary<Vector3Int, Tile> tiles = new Dictionary<Vector3Int, Tile>();
         internal Dictionary<Vector3Int, Matrix4x4> matrices = new Dictionary<Vector3Int, Matrix4x4>();
-        public Vector3 tileAnchor = new Vector3(0.5f, 0.5f, 0);
+        internal Vector3 tileAnchor = new Vector3(0.5f, 0.5f, 0);
 
         public Vector3Int WorldToCell(Vector3 p) => new Vector3Int((int)MathF.Floor(p.x), (int)MathF.Floor(p.y), 0);
         public bool HasTile(Vector3Int cell) => tiles.ContainsKey(cell);
